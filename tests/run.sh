@@ -3,7 +3,7 @@
 cd "$(dirname "$0")/.." || exit 2
 dotnet build -o bin -v q || { echo "0 passed, 1 failed"; exit 1; }
 cp "$(readlink -f "$(command -v mono)")" bin/MonitorApp
-rm -f bin/Monitor.log
+rm -f bin/Monitor.log bin/monitor.pid
 pass=0 fail=0
 check() { if eval "$2"; then pass=$((pass + 1)); echo "ok: $1"; else fail=$((fail + 1)); echo "FAILED: $1"; fi; }
 wait_until() { for _ in $(seq 100); do eval "$1" && return; sleep 0.2; done; return 1; }
