@@ -52,9 +52,7 @@ namespace PritaVia.MonitorApp
             {
                 try
                 {
-                    var mode = false;
-                    mode = MonitorManager.Instance.Start(args);
-                    if (mode)
+                    if (MonitorManager.Instance.Start(args))
                     {
                         // "WinForms" Async Windows Message Loop - Blocking
                         Application.Run();
