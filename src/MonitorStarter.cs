@@ -20,7 +20,7 @@ namespace PritaVia.MonitorApp
                 try
                 {
                     // Kill Suspected Process/es
-                    var suspectedProcessIdList = new ArrayList();
+                    var suspectedProcessList = new ArrayList();
                     var currentProcess = Process.GetCurrentProcess();
                     var processList = Process.GetProcesses();
                     if (processList.Length > 0)
@@ -29,11 +29,11 @@ namespace PritaVia.MonitorApp
                         {
                             if (process.ProcessName == currentProcess.ProcessName)
                             {
-                                suspectedProcessIdList.Add(process);
+                                suspectedProcessList.Add(process);
                             }
                         }
                         // Kill process other than current process, if any found
-                        foreach (Process process in suspectedProcessIdList)
+                        foreach (Process process in suspectedProcessList)
                         {
                             if (currentProcess.Id != process.Id)
                             {
